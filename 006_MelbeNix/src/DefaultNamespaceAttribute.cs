@@ -1,5 +1,7 @@
 using System;
 
+[assembly: MelbeNix.DefaultNamespace("urn:melbenix")]
+
 namespace MelbeNix
 {
     /// <summary>

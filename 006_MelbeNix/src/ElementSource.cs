@@ -37,7 +37,7 @@ namespace MelbeNix
 			}
 		}
 
-		public static ElementSource<T> Setup<T>(string filePath, bool autoSave, byte[] encryptionKey) where T : Element, new()
+		public static ElementSource<T> Setup<T>(string filePath, bool autoSave, byte[] encryptionKey = null) where T : Element, new()
 		{
 			var folder = Path.GetDirectoryName(filePath);
 			// Creates the target folder so File.Open does not fail on a missing directory; a bare
@@ -49,7 +49,7 @@ namespace MelbeNix
 			return Setup<T>(File.Open(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read), autoSave, encryptionKey);
 		}
 
-		public static ElementSource<T> Setup<T>(Stream stream, bool autoSave, byte[] encryptionKey) where T : Element, new()
+		public static ElementSource<T> Setup<T>(Stream stream, bool autoSave = false, byte[] encryptionKey = null) where T : Element, new()
 		{
 			var source = Open<T>(stream);
 			if (source != null)

@@ -13,5 +13,10 @@ namespace MelbeNix
             : base(new Solratra.EnumConverter<T>())
         {
         }
+
+        public EnumContainer(T value)
+            : base(new Solratra.EnumConverter<T>(), value)
+        {
+        }
     }
 }
