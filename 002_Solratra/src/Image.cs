@@ -4,6 +4,7 @@ namespace Solratra
 {
     /// <summary>
     /// Undefined covers decoders that are not one of the four listed and frames without a decoder.
+    /// Default is the format of media that don't say, XamlCanvas that of drawn strokes.
     /// </summary>
     public enum ImageFormats
     {
@@ -11,7 +12,9 @@ namespace Solratra
         Jpeg,
         Gif,
         Png,
-        Bmp
+        Bmp,
+        Default,
+        XamlCanvas
     };
 
     public static class ImageFormat

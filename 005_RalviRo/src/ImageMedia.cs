@@ -26,7 +26,7 @@ namespace RalviRo
 		public ImageMedia() :
 			base(Colors.White)
 		{
-			m_format = new EnumContainer<ImageFormats>(ImageFormats.Unknown);
+			m_format = new EnumContainer<ImageFormats>(ImageFormats.Undefined);
 			m_width = new Int32Container();
 			m_height = new Int32Container();
 			m_imageRes = new ResourceLink();
