@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Solratra;
-using Solratra.Windows;
 using MelbeNix;
 
 namespace RalviRo

@@ -172,7 +172,7 @@ namespace RalviRo
 							break;
 						}
 
-						byte[] chunk = ch.GetChunk (i, ref size, ref percentage);
+						byte[] chunk = ch.GetChunk (i, out size, out percentage);
 						// Upload each chunk (fill online temp buffer)
 						if (AccountManager.Instance.UploadChunk (chunk, i * ch.ChunkSize)) {
 							// Update with total percentage

@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using Solratra;
-using Solratra.Windows;
-using Solratra.Windows.Media.Imaging;
 using MelbeNix;
 
 namespace RalviRo

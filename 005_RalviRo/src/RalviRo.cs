@@ -5,9 +5,6 @@ namespace RalviRo
 	using System.Windows.Markup;
 	using System.Windows.Media;
 	using Solratra;
-	using Solratra.Windows;
-	using Solratra.Windows.Media;
-	using Solratra.Windows.Security;
 	using MelbeNix;
 
 	public interface IRenderable

@@ -62,6 +62,7 @@ namespace RalviRo
 	{
 		UnhandledException,
 		Error,
-		Information
+		Information,
+		SystemError
 	}
 }

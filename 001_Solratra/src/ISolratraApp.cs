@@ -1,0 +1,9 @@
+namespace Solratra
+{
+    /// <summary>
+    /// Marks the application that hosts the Solratra parts; nothing is called through it yet.
+    /// </summary>
+    public interface ISolratraApp
+    {
+    }
+}
