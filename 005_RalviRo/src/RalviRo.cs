@@ -1,3 +1,5 @@
+[assembly: MelbeNix.DefaultNamespace("urn:ralviro")]
+
 namespace RalviRo
 {
 	using System;

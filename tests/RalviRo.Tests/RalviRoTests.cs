@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using MelbeNix;
+using Solratra;
+using Xunit;
+
+namespace RalviRo.Tests
+{
+    public class RalviRoTests
+    {
+        /// <summary>
+        /// App registers the RalviRo assembly with ElementSerializer.Register, whose GetTypes
+        /// throws under Mono; the element types that do load are put in the same index here.
+        /// </summary>
+        static RalviRoTests()
+        {
+            Type[] types;
+            try
+            {
+                types = typeof(Notebook).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types;
+            }
+            var serializer = ElementSerializer.Instance;
+            foreach (var type in types.Where(t => t != null && t.IsSubclassOf(typeof(Element)) && !t.IsAbstract && !t.IsGenericType))
+            {
+                string key = serializer.GetTypeKey(type);
+                if (!serializer.ElementTypeIndex.ContainsKey(key)) serializer.ElementTypeIndex.Add(key, type);
+            }
+        }
+
+        private static string TempPath(string name)
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), name);
+        }
+
+        [Fact]
+        public void SettingsKeepCachedPasswordsAndRecentFilesInTheirFile()
+        {
+            string path = TempPath("Settings.xml");
+            var source = ElementSource.Setup<Settings>(path, true);
+            var settings = source.Content;
+            Assert.Null(settings.FirstStarted);
+
+            settings.FirstStarted = DateTime.Now;
+            settings.SetCachedPassword("John_Doe", "first");
+            settings.SetCachedPassword("johndoe", "second");
+            settings.RecentFiles.Insert(0, "b.mset");
+            settings.RecentFiles.Insert(0, "a.mset");
+            settings.RecentFiles.RemoveByValue("b.mset");
+            source.Close();
+
+            var reopened = ElementSource.Setup<Settings>(path, true).Content;
+            Assert.NotNull(reopened.FirstStarted);
+            Assert.Single(reopened.CredentialCache);
+            Assert.Equal("second", reopened.GetCachedPassword("JOHN.DOE"));
+            Assert.Null(reopened.GetCachedPassword("jane"));
+            Assert.Equal(new[] { "a.mset" }, reopened.RecentFiles.Select(f => f.Value));
+            Assert.True(reopened.ShowWindowAtStartup);
+        }
+
+        [Fact]
+        public void SystemLogDropsEmptyTextAndKeepsItemsInItsFile()
+        {
+            string path = TempPath("Log.xml");
+            var source = ElementSource.Setup<SystemLog>(path, true);
+            source.Content.Add(LogItemType.SystemError, "boom");
+            source.Content.Add(LogItemType.Information, "");
+            source.Content.Add(new InvalidOperationException("bad"));
+            source.Close();
+
+            var items = ElementSource.Setup<SystemLog>(path, true).Content.Items;
+            Assert.Equal(new[] { LogItemType.SystemError, LogItemType.Error }, items.Select(i => i.ItemType).ToArray());
+            Assert.Equal("bad", items[1].Text);
+        }
+
+        [Fact]
+        public void MarkupSetSavesAndReopensItsEntitiesAndResources()
+        {
+            string path = TempPath("default.mset");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var set = MarkupSet.Create(path);
+            var notebook = new Notebook { Title = "Notebook1" };
+            string proxyId = set.AddEntity(notebook).Id;
+            byte[] data = { 1, 2, 3, 4 };
+            string id = set.SetResource("image/png", data);
+            Assert.Equal(id, set.SetResource("image/png", data));
+            notebook.Attachments.Add(new Attachment { ResourceId = id, FileNames = new[] { "a.png" } });
+            set.SetResource("text/plain", new byte[] { 9 });
+            Assert.True(set.Save(false));
+            set.Close();
+
+            var reopened = MarkupSet.Open(path);
+            Assert.NotNull(reopened);
+            var proxy = reopened.Entities.Single();
+            Assert.Equal(proxyId, proxy.Id);
+            Assert.Equal(notebook.Id, proxy.Entity.Id);
+            Assert.Equal("Notebook1", proxy.Entity.Title);
+            Assert.Equal(data, reopened.GetResource(id));
+            Assert.Equal("image/png", reopened.GetContentType(id));
+            Assert.Single(reopened.Resources);
+            reopened.Close();
+        }
+
+        [Fact]
+        public void ServerStateValidatesUsernamesPasswordsAndTokens()
+        {
+            var server = new ServerState();
+            Assert.True(server.IsValidUsername("john.doe"));
+            Assert.False(server.IsValidUsername("UserName"));
+            Assert.False(server.IsValidUsername("john..doe"));
+            Assert.False(server.IsValidUsername(null));
+            Assert.True(server.IsValidPassword("longenough"));
+            Assert.False(server.IsValidPassword("Password"));
+            Assert.False(server.IsValidPassword("short"));
+            Assert.True(server.IsValidToken("my-note_1"));
+            Assert.False(server.IsValidToken("my/note"));
+            Assert.Equal("johndoe42", AccountState.Strip("John_Doe-42"));
+        }
+
+        [Fact]
+        public void AccountStateQuotasFollowItsStatusUnderTheServer()
+        {
+            var server = new ServerState { GlobalSpaceLimit = 100 };
+            var account = new AccountState { Status = AccountStatus.Vip };
+            Assert.Equal(0, (long)account.SpaceLimit);
+
+            server.Accounts.Add(account);
+            Assert.Equal(1000, (long)account.SpaceLimit);
+            account.Status = AccountStatus.Restricted;
+            Assert.Equal(50, (long)account.LeftSpace);
+            account.Roles = AccountRoles.Administrator;
+            Assert.True(account.IsAdmin);
+        }
+    }
+}
