@@ -96,6 +96,11 @@ namespace RalviRo
 					ResourceDownloadItem resItem = item as ResourceDownloadItem;
 					resInfo = AccountManager.Instance.BeginDownloadResource(resItem.Id);
 					ok = (resInfo != null);
+					if (ok)
+					{
+						size = resInfo.Size;
+						contentType = resInfo.ContentType;
+					}
 				}
 				else if (item is EntityDownloadItem)
 				{
@@ -112,8 +117,7 @@ namespace RalviRo
 					this.m_totalToDownload += size;
 				}
 			
-				// Resource items never set size, so only entity items reach the chunk loop as
-				// written.
+				// Both item kinds set size, so a download of zero bytes is not started.
 				if (ok && size > 0)
 				{
 					// Download chunks into memory
