@@ -20,7 +20,7 @@ namespace Solratra
     public abstract class DataSource<T> : Notifier where T : class
     {
         private readonly object m_lock = new object();
-        private readonly SynchronizationContext m_context;
+        private SynchronizationContext m_context;
         private Stream m_stream;
         private T m_content;
         private Timer m_timer;
@@ -28,8 +28,6 @@ namespace Solratra
         protected DataSource(Stream stream)
         {
             m_stream = stream;
-            // Auto-saves go back to the thread that opened the source, when it has a context.
-            m_context = SynchronizationContext.Current;
         }
 
         public event EventHandler ContentDirty;
@@ -88,21 +86,28 @@ namespace Solratra
                 lock (m_lock)
                 {
                     if (m_timer == null)
+                    {
+                        // The save goes back to the thread that dirtied the content, when it has
+                        // a context (the UI thread does).
+                        m_context = SynchronizationContext.Current;
                         m_timer = new Timer(OnAutoSave, null, AutoSaveInterval, Timeout.Infinite);
+                    }
                 }
             }
         }
 
         private void OnAutoSave(object state)
         {
+            SynchronizationContext context;
             lock (m_lock)
             {
                 m_timer.Dispose();
                 m_timer = null;
+                context = m_context;
             }
 
-            if (m_context != null)
-                m_context.Post(s => SaveIfDirty(), null);
+            if (context != null)
+                context.Post(s => SaveIfDirty(), null);
             else
                 SaveIfDirty();
         }
