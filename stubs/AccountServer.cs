@@ -515,13 +515,14 @@ namespace RalviRo.Stubs
             byte[] data;
             var result = EndUpload(session, request.checksum, request.cancelled, out data);
 
-            byte[] plain = result == UploadResult.Complete ? Zip.Decompress(data) : null;
+            byte[] plain = null;
             if (result == UploadResult.Complete)
+            {
+                plain = Zip.Decompress(data);
                 result = plain == null ? UploadResult.Failed : CheckSpace(session.Account, resource != null ? resource.Weight : 0, plain.Length);
-            if (result != UploadResult.Complete)
-                plain = null;
+            }
 
-            if (plain != null)
+            if (result == UploadResult.Complete)
             {
                 if (resource == null)
                 {
