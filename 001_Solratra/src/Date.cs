@@ -20,10 +20,6 @@ namespace Solratra
             m_value = value.Date;
         }
 
-        public int Year { get { return m_value.Year; } }
-        public int Month { get { return m_value.Month; } }
-        public int Day { get { return m_value.Day; } }
-
         public static Date Parse(string value)
         {
             return new Date(DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture));

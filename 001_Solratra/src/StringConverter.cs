@@ -126,34 +126,28 @@ namespace Solratra
     }
 
     /// <summary>
-    /// Converts byte arrays to hex or base64 text.
+    /// Converts byte arrays to text in the given format (lowercase hex).
     /// </summary>
     public class ByteArrayConverter : StringConverter<byte[]>
     {
         public enum Format
         {
-            Hex,
-            Base64
+            Hex
         }
-
-        private Format m_format;
 
         public ByteArrayConverter(Format format)
         {
-            m_format = format;
         }
 
         public override string ConvertToString(byte[] value)
         {
             if (value == null) return null;
-            if (m_format == Format.Base64) return Convert.ToBase64String(value);
             return Common.ToHex(value);
         }
 
         public override byte[] ConvertFromString(string value)
         {
             if (value == null) return null;
-            if (m_format == Format.Base64) return Convert.FromBase64String(value);
             if (value.Length % 2 != 0) throw new FormatException("Hex text must have an even length.");
 
             byte[] data = new byte[value.Length / 2];
