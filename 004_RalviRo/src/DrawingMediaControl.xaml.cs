@@ -178,6 +178,8 @@ namespace RalviRo
                 {
                     inkCanvas.ReleaseMouseCapture();
                     m_mouseDown = false;
+                    // The crop reaches the media, which renders it; a zero-area crop clears it.
+                    (DrawingMedia as ImageMedia).CropRect = m_crop;
                 }
             }
             else
@@ -274,6 +276,7 @@ namespace RalviRo
                 this.image.Height = image.Height;
                 image2.Width = image.Width;
                 image2.Height = image.Height;
+                (Resources["crop"] as RectangleGeometry).Rect = image.CropRect;
                 buttonCrop.Visibility = System.Windows.Visibility.Visible;
 
                 // Tall images (aspect below 0.5) get a vertical scroll bar instead of being shrunk

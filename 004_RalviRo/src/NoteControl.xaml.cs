@@ -438,9 +438,8 @@ namespace RalviRo
                             {
                                 using (var fileStream = SysIO.File.Open(file, SysIO.FileMode.Open, SysIO.FileAccess.Read, SysIO.FileShare.Read))
                                 {
-                                    // The leading "/" is part of the stored entry name;
-                                    // OnActivateAttachment strips exactly one character, so the
-                                    // two must change together.
+                                    // The leading "/" is part of the stored entry name (the
+                                    // zip library may drop it); OnActivateAttachment trims it.
                                     var entry = new ZipEntry("/" + SysIO.Path.GetFileName(file));
                                     zipStream.PutNextEntry(entry);
                                     Common.Write(zipStream, Common.ReadAllBytes(fileStream));
@@ -501,10 +500,11 @@ namespace RalviRo
                         ZipEntry resEntry;
                         while ((resEntry = zipStream.GetNextEntry()) != null)
                         {
-                            // Entry names are stored with a leading "/" (see OnAddAttachment), so
-                            // the first character is dropped before combining; otherwise
-                            // Path.Combine would treat the name as rooted and ignore workDir.
-                            var resFile = SysIO.Path.GetFullPath(SysIO.Path.Combine(workDir, resEntry.Name.Substring(1)));
+                            // Entry names are stored with a leading "/" (see OnAddAttachment), which
+                            // the zip library may already have dropped, so any leading "/" is
+                            // trimmed before combining; otherwise Path.Combine would treat the name
+                            // as rooted and ignore workDir.
+                            var resFile = SysIO.Path.GetFullPath(SysIO.Path.Combine(workDir, resEntry.Name.TrimStart('/')));
                             // Only entries that resolve inside the work folder are written; any
                             // name whose full path lands elsewhere, for example through "..", is
                             // skipped rather than extracted.

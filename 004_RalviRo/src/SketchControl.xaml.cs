@@ -43,7 +43,7 @@ namespace RalviRo
         var dif = pt - m_mouseDownPoint;
         var newHeight = m_mouseDownHeight + dif.Y;
         // 30 is the splitter bar height from the XAML, so other is the height left for the title
-        // box.
+        // box and the drawing below it.
         var other = dockPanel.ActualHeight - 30 - newHeight;
         const double minOther = 50;
         if (other < minOther) { // limit resizing

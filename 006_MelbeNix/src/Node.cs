@@ -63,9 +63,13 @@ namespace MelbeNix
                 var dictionary = this.Parent as INodeDictionary;
                 if (dictionary != null)
                 {
-                    // Raises the change only when the dictionary accepted the new key.
+                    // Raises the change, and marks the node dirty so the new key is saved,
+                    // only when the dictionary accepted the new key.
                     if (dictionary.ChangeKey(this, value))
+                    {
                         OnPropertyChanged("Key");
+                        OnDirty();
+                    }
                 }
             }
         }

@@ -107,6 +107,27 @@ namespace RalviRo.Tests
         }
 
         [Fact]
+        public void NotebookSharedPropsReachItsNotesAndARenameIsSaved()
+        {
+            string path = TempPath("Notebook.xml");
+            var source = ElementSource.Setup<Notebook>(path, true);
+            var notebook = source.Content;
+            var note = new Note();
+            notebook.Notes.Add(note);
+            notebook.CommonProps.Add("Mood", new StringContainer("calm"));
+            Assert.Equal("calm", note.Props["Mood"].ValueString);
+            source.Save();
+
+            notebook.CommonProps["Mood"].Key = "Feeling";
+            Assert.Equal(new[] { "Feeling" }, note.Props.Select(p => p.Key).ToArray());
+            source.Close();
+
+            var reopened = ElementSource.Setup<Notebook>(path, true).Content;
+            Assert.Equal(new[] { "Feeling" }, reopened.CommonProps.Select(p => p.Key).ToArray());
+            Assert.Equal("calm", reopened.Notes.Single().Props["Feeling"].ValueString);
+        }
+
+        [Fact]
         public void ServerStateValidatesUsernamesPasswordsAndTokens()
         {
             var server = new ServerState();
