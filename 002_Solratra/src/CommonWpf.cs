@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -80,11 +81,25 @@ namespace Solratra
             return element as T;
         }
 
+        /// <summary>
+        /// Reads the real cursor position, as Mouse.GetPosition is not updated during DoDragDrop.
+        /// </summary>
         public static ListViewItem GetContainerUnderCursor(ListView listView)
         {
-            var hit = listView.InputHitTest(Mouse.GetPosition(listView)) as DependencyObject;
+            POINT cursor;
+            GetCursorPos(out cursor);
+            var hit = listView.InputHitTest(listView.PointFromScreen(new Point(cursor.X, cursor.Y))) as DependencyObject;
             return FindAncestor<ListViewItem>(hit);
         }
+
+        struct POINT
+        {
+            public int X;
+            public int Y;
+        }
+
+        [DllImport("user32.dll")]
+        static extern bool GetCursorPos(out POINT point);
 
         public static bool? ShowDialog(Window owner, Window dialog)
         {

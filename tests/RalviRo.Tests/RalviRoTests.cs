@@ -79,7 +79,7 @@ namespace RalviRo.Tests
         }
 
         [Fact]
-        public void MarkupSetSavesAndReopensItsEntitiesAndResources()
+        public void MarkupSetSavesAndReopensItsEntitiesAndResourcesAndSavesAs()
         {
             string path = TempPath("default.mset");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -103,7 +103,16 @@ namespace RalviRo.Tests
             Assert.Equal(data, reopened.GetResource(id));
             Assert.Equal("image/png", reopened.GetContentType(id));
             Assert.Single(reopened.Resources);
+
+            // Save as: the copy is a new open set, reopened from its own file.
+            string copyPath = Path.Combine(Path.GetDirectoryName(path), "copy.mset");
+            var copy = reopened.SaveAs(copyPath);
             reopened.Close();
+            copy.Close();
+            copy = MarkupSet.Open(copyPath);
+            Assert.Equal("Notebook1", copy.GetEntityProxy(proxyId).Entity.Title);
+            Assert.Equal(data, copy.GetResource(id));
+            copy.Close();
         }
 
         [Fact]
