@@ -17,6 +17,7 @@ namespace RalviRo.Stubs
     public class AccountServer : AccountServiceSoap
     {
         private const string HeaderNamespace = "http://ralviro.com/";
+        private const string FirstAccountEmail = "admin@localhost";
 
         /// <summary>
         /// What one logged-in client holds: its account and the transfer under way.
@@ -43,6 +44,14 @@ namespace RalviRo.Stubs
             m_server.OnlineSince = DateTime.Now;
             m_server.InvitesOnly = invitesOnly;
             m_server.GlobalInviteLimit = inviteLimit;
+
+            // Only an account can send an invite, so the first account is invited from here.
+            if (invitesOnly)
+            {
+                var invite = new Invite(null, new System.Net.Mail.MailAddress(FirstAccountEmail), Common.GenerateRandomHex(8), "The first account", DateTime.Now.AddDays(14));
+                m_data.Invites.Add(invite);
+                Mail(FirstAccountEmail, "Invitation", string.Format("{0} (invite code {1})", invite.Message, invite.Code));
+            }
         }
 
         #region Sessions and state
@@ -276,15 +285,16 @@ namespace RalviRo.Stubs
         }
 
         /// <summary>
-        /// Gives back the invitations of this account that expired unused.
+        /// Gives back the invitations of this account that no one has answered (a used one is
+        /// removed when its account is made).
         /// </summary>
         public RegainInvitationsResponse RegainInvitations(RegainInvitationsRequest request)
         {
             var session = GetSession(request.AuthenticationHeader);
-            var expired = m_data.Invites.Where(i => i.From == session.Account.Id && i.Expires < DateTime.Now).ToArray();
-            m_data.Invites.RemoveRange(expired);
-            session.Account.InvitesSent = Math.Max(0, session.Account.InvitesSent - expired.Length);
-            return new RegainInvitationsResponse(expired.Length, ZippedState(session));
+            var unanswered = m_data.Invites.Where(i => i.From == session.Account.Id).ToArray();
+            m_data.Invites.RemoveRange(unanswered);
+            session.Account.InvitesSent = Math.Max(0, session.Account.InvitesSent - unanswered.Length);
+            return new RegainInvitationsResponse(unanswered.Length, ZippedState(session));
         }
 
         /// <summary>
@@ -373,7 +383,10 @@ namespace RalviRo.Stubs
         {
             var session = GetSession(request.AuthenticationHeader);
             byte[] data;
-            Blobs(m_settings, session.Account).TryGetValue(request.guid, out data);
+            // A checked-in entity whose settings were never saved has the defaults: an empty
+            // EntitySettings element in RalviRo's element namespace.
+            if (!Blobs(m_settings, session.Account).TryGetValue(request.guid, out data) && session.Account.GetEntityState(request.guid) != null)
+                data = Zip.Compress(System.Text.Encoding.UTF8.GetBytes(new XElement(XName.Get("EntitySettings", ElementSerializer.GetNamespace(typeof(EntityState)))).ToString()));
             return new LoadSettingsResponse(data);
         }
 
@@ -446,7 +459,7 @@ namespace RalviRo.Stubs
             if (data == null)
                 return UploadResult.Failed;
             if (checksum == null || !checksum.SequenceEqual(Common.ComputeChecksum(data)))
-                return UploadResult.ChecksumError;
+                return UploadResult.Failed | UploadResult.ChecksumError;
             return UploadResult.Complete;
         }
 
@@ -455,7 +468,7 @@ namespace RalviRo.Stubs
         /// </summary>
         private static UploadResult CheckSpace(AccountState account, long replaced, long weight)
         {
-            return account.UsedSpace - replaced + weight > account.SpaceLimit ? UploadResult.OutOfSpace : UploadResult.Complete;
+            return account.UsedSpace - replaced + weight > account.SpaceLimit ? UploadResult.Failed | UploadResult.OutOfSpace : UploadResult.Complete;
         }
 
         /// <summary>
@@ -493,7 +506,12 @@ namespace RalviRo.Stubs
 
                 if (state == null)
                 {
-                    state = new EntityState { Id = request.stateId, FirstCheckedIn = DateTime.Now };
+                    // The token names the entity in its address and in the account view; the
+                    // state id fits the token rule, and a random one stands in when it is taken.
+                    string token = request.stateId;
+                    while (session.Account.GetEntityByPath(token) != null)
+                        token = Common.GenerateRandomHex(4);
+                    state = new EntityState { Id = request.stateId, Token = token, FirstCheckedIn = DateTime.Now };
                     session.Account.Entities.Add(state);
                 }
                 state.EntityId = attribute("Id");

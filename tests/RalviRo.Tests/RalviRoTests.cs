@@ -153,6 +153,20 @@ namespace RalviRo.Tests
         }
 
         [Fact]
+        public void AccountStateFindsAnEntityByItsTokenAndBuildsItsUrl()
+        {
+            var server = new ServerState { BaseUrl = new Uri("http://localhost/") };
+            var account = new AccountState { Username = "john.doe" };
+            server.Accounts.Add(account);
+            var state = new EntityState { Id = "ab12", Token = "My-Note" };
+            account.Entities.Add(state);
+
+            Assert.Same(state, account.GetEntityByPath("my-note"));
+            Assert.Null(account.GetEntityByPath("ab12"));
+            Assert.Equal("http://localhost/accounts/john.doe/My-Note/", state.Url.ToString());
+        }
+
+        [Fact]
         public void AccountStateQuotasFollowItsStatusUnderTheServer()
         {
             var server = new ServerState { GlobalSpaceLimit = 100 };
