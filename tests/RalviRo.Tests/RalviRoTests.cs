@@ -137,6 +137,32 @@ namespace RalviRo.Tests
         }
 
         [Fact]
+        public void NotebookStatisticsRoundDaysUpAndFollowItsNotes()
+        {
+            var notebook = (Notebook)ElementSerializer.Instance.Parse(
+                "<Notebook xmlns=\"urn:ralviro\"><Notebook.Notes>" +
+                "<Note Item.Created=\"2026-01-01T00:00:00+00:00\" Item.Text=\"one two three\" />" +
+                "<Note Item.Created=\"2026-01-02T04:48:00+00:00\" Item.Text=\"four\" />" +
+                "<Note Item.Created=\"2026-01-01T12:00:00+00:00\" Item.Text=\"five six\" />" +
+                "</Notebook.Notes></Notebook>");
+
+            // 1.2 days between the first and the last note count as 2.
+            Assert.Equal(2, notebook.TotalDays);
+            Assert.Equal(1.5, notebook.NotesPerDay);
+            Assert.Equal(3, notebook.WordsPerDay);
+            Assert.Equal(13, notebook.LongestNote);
+
+            notebook.Notes.RemoveRange(notebook.Notes.Skip(1).ToArray());
+            Assert.Equal(1, notebook.TotalDays);
+            Assert.Equal(13, notebook.CharsPerDay);
+
+            notebook.Notes.Clear();
+            Assert.Equal(0, notebook.TotalDays);
+            Assert.Equal(0, notebook.NotesPerDay);
+            Assert.Equal(0, notebook.LongestNote);
+        }
+
+        [Fact]
         public void ServerStateValidatesUsernamesPasswordsAndTokens()
         {
             var server = new ServerState();
