@@ -21,15 +21,15 @@ namespace MelbeNix
 
         #region Methods
         /// <summary>
-        /// Value types are copied directly; other types go through their text form, which yields a
-        /// separate instance.
+        /// Value types are copied directly; other types and null go through their text form, which
+        /// yields a separate instance.
         /// </summary>
         public override void Import(Node node)
         {
             var container = node as ContainerBase;
             if (container != null)
             {
-                if (container.TypeOfContent.EqualsOrSubclassOf<ValueType>())
+                if (container.TypeOfContent.EqualsOrSubclassOf<ValueType>() && container.GetValue() != null)
                 {
                     SetValue(container.GetValue());
                 }

@@ -22,7 +22,7 @@ namespace MelbeNix
 
         /// <summary>
         /// Drops ticks below a whole millisecond: ticks 12,345,678 become 12,340,000. The new
-        /// DateTime is built from ticks alone, so its Kind is reset to Unspecified.
+        /// DateTime keeps the Kind of the given one.
         /// </summary>
         static DateTime? Coerce(Container<DateTime?> container, DateTime? oldValue, DateTime? newValue)
         {
@@ -34,7 +34,7 @@ namespace MelbeNix
             // truncate to whole milliseconds, since e.g. sql databases in which timestamps are stored
             // do not keep sub-millisecond precision.
 
-            newValue = new DateTime((newValue.Value.Ticks / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond);
+            newValue = new DateTime((newValue.Value.Ticks / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond, newValue.Value.Kind);
 
             return newValue;
         }

@@ -57,12 +57,18 @@ namespace MelbeNix
             // BeginUpdate holds back dirty propagation until EndUpdate(true).
             IsDeserialising = true;
             BeginUpdate();
-            OnDeserializing();
-            ReadCustomXmlAttributes(reader);
-            ReadXml(reader);
-            OnDeserialized();
-            EndUpdate(true);
-            IsDeserialising = false;
+            try
+            {
+                OnDeserializing();
+                ReadCustomXmlAttributes(reader);
+                ReadXml(reader);
+                OnDeserialized();
+            }
+            finally
+            {
+                EndUpdate(true);
+                IsDeserialising = false;
+            }
         }
 
         void System.Xml.Serialization.IXmlSerializable.WriteXml(System.Xml.XmlWriter writer)
@@ -120,8 +126,8 @@ namespace MelbeNix
             catch (Exception ex)
             {
                 // Serialization failures come back as an error element string instead of an
-                // exception, so ToXElement still parses.
-                return "<error>" + ex.ToString() + "</error>";
+                // exception, so ToXElement still parses; the text is escaped for that.
+                return new XElement("error", ex.ToString()).ToString();
             }
         }
     }

@@ -144,8 +144,9 @@ namespace MelbeNix
 
             if (!ElementTypeIndex.ContainsKey(key))
             {
-                // Skips the whole unknown element so the caller's loop continues after it.
-                reader.Skip();
+                // Skips the whole unknown element and stops on its end, as a read element does, so
+                // the caller's loop continues after it.
+                reader.ReadSubtree().Close();
                 return null;
             }
 
@@ -464,8 +465,11 @@ namespace MelbeNix
                 using (MemoryStream ms = new MemoryStream())
                 {
                     Serialize(ms, element);
-                    // The bytes are decoded as UTF-8 to match the writer's default encoding.
-                    return Encoding.UTF8.GetString(ms.ToArray());
+                    // The bytes are decoded as UTF-8 to match the writer's default encoding; the
+                    // reader drops the byte-order mark that the writer puts first.
+                    ms.Position = 0;
+                    using (var reader = new StreamReader(ms, Encoding.UTF8))
+                        return reader.ReadToEnd();
                 }
             }
             catch

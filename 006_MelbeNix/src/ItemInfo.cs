@@ -78,8 +78,8 @@ namespace MelbeNix
         }
 
         /// <summary>
-        /// With an id, scans forward to the first element whose Element-namespace Id matches; if
-        /// none is found, the fields are read at wherever the reader stops.
+        /// With an id, scans forward to the first element whose Item.Id attribute matches; if none
+        /// is found, the fields are read at wherever the reader stops.
         /// </summary>
         public static ItemInfo TryGetInfo(XmlReader reader, string id)
         {
@@ -90,7 +90,7 @@ namespace MelbeNix
                 {
                     while (reader.Read())
                     {
-                        if (reader.IsStartElement() && reader["Id", Element.Namespace] == id)
+                        if (reader.IsStartElement() && reader["Item.Id"] == id)
                         {
                             break;
                         }

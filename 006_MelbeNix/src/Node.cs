@@ -282,7 +282,7 @@ namespace MelbeNix
         {
             // Connecting is bubbled from this host before the node is attached; the later events
             // start from the attached node.
-            if (node == null || node.Parent != null || object.ReferenceEquals(this.Root, node)) return false;
+            if (!CanConnect(node)) return false;
             this.OnBubbleEvent(node, EventType.Connecting, false);
             node.OnConnecting(this);
             node.m_context = null;
@@ -291,6 +291,11 @@ namespace MelbeNix
             node.OnBubbleEvent(node, EventType.Connected, false);
             node.OnTunnelEvent(node, EventType.Connected);
             return true;
+        }
+
+        private bool CanConnect(Node node)
+        {
+            return node != null && node.Parent == null && !object.ReferenceEquals(this.Root, node);
         }
 
         /// <summary>
@@ -427,12 +432,11 @@ namespace MelbeNix
                 this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
             /// <summary>
-            /// If the new node cannot be connected, the old one is already disconnected but stays
-            /// in the list.
+            /// If the new node cannot be connected, the old one stays connected in the list.
             /// </summary>
             protected override void SetItem(int index, Node node)
             {
-                if (m_host.Disconnect(this[index]) && m_host.Connect(node))
+                if (m_host.CanConnect(node) && m_host.Disconnect(this[index]) && m_host.Connect(node))
                     base.SetItem(index, node);
             }
         }

@@ -147,7 +147,7 @@ namespace MelbeNix
             this.BeginUpdate();
             foreach (string key in keys)
             {
-                if (this.Contains(key)) this.Remove(key);
+                if (this.Contains(key)) this.Remove(key.Trim());
             }
             this.EndUpdate(false);
         }
@@ -160,14 +160,14 @@ namespace MelbeNix
             while (reader.Read() && reader.IsStartElement())
             {
                 // The key is read from the Key attribute in the MelbeNix namespace; elements with
-                // no key or a duplicate key are skipped whole.
+                // no key or a duplicate key are skipped whole, up to their end element.
                 string key = reader["Key", Element.Namespace];
                 if (!string.IsNullOrEmpty(key) && !this.Contains(key))
                 {
                     var node = ElementSerializer.Instance.Deserialize(reader) as T;
                     if (node != null) this.Add(key, node);
                 }
-                else reader.Skip();
+                else reader.ReadSubtree().Close();
             }
         }
 

@@ -155,9 +155,9 @@ namespace MelbeNix
 				}
 				else
 				{
-					// Unknown child elements are skipped whole, so their descendants are never
-					// taken for keys of this tree.
-					reader.Skip();
+					// Unknown child elements are skipped whole, up to their end element, so their
+					// descendants are never taken for keys of this tree.
+					reader.ReadSubtree().Close();
 				}
 			}
 		}

@@ -37,6 +37,7 @@ namespace MelbeNix
         {
             if (string.IsNullOrEmpty(newValue)) {
 
+                ((Reference)c).ContainedValue = null;
                 return null;
             }
 

@@ -79,7 +79,7 @@ namespace MelbeNix
 
         public bool CanActivate {
             get {
-                return this.Value != null;
+                return this.Value != null && this.Value.IsAbsoluteUri;
             }
         }
 

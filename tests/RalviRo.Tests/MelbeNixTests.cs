@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Mail;
 using System.Threading;
+using System.Xml.Linq;
 using MelbeNix;
 using Xunit;
 
@@ -27,6 +28,10 @@ namespace RalviRo.Tests
             Register("Lines", Lines, typeof(Memo));
             Register("Tags", Tags, typeof(Memo));
         }
+    }
+
+    public class Label : Reference
+    {
     }
 
     public class MelbeNixTests
@@ -73,6 +78,16 @@ namespace RalviRo.Tests
 
             AssertSameMemo(memo, (Memo)memo.Clone());
             Assert.Null(ElementSerializer.Instance.Parse("<Unknown xmlns='urn:nothing'/>"));
+            AssertSameMemo(memo, (Memo)ElementSerializer.Instance.Parse(ElementSerializer.Instance.ToString(memo)));
+            Assert.Equal("Shopping", ItemInfo.TryGetInfo(new MemoryStream(data), memo.Id).Title);
+
+            // Compact XML: elements that are skipped are followed at once by ones that are read.
+            XElement xml = memo.ToXElement();
+            XNamespace ns = xml.Name.Namespace, x = Element.Namespace;
+            xml.AddFirst(new XElement(ns + "Unknown"));
+            xml.Element(ns + "Memo.Lines").AddFirst(new XElement(ns + "Unknown"));
+            xml.Element(ns + "Memo.Tags").AddFirst(new XElement(x + "String", "no key"));
+            AssertSameMemo(memo, (Memo)ElementSerializer.Instance.Parse(xml.ToString(SaveOptions.DisableFormatting)));
         }
 
         [Fact]
@@ -148,6 +163,30 @@ namespace RalviRo.Tests
             Assert.Equal("1, 2", list.ValueString);
             list.ValueString = "";
             Assert.Null(list.Value);
+
+            var label = new Label();
+            label.Value = "name";
+            Assert.Equal("{name}", label.Value);
+            label.Value = "";
+            Assert.Null(label.ToString());
+
+            Assert.False(new UriContainer(new Uri("notes/a.txt", UriKind.Relative)).CanActivate);
+            Assert.Equal(DateTimeKind.Utc, new DateTimeContainer(DateTime.UtcNow).Value.Value.Kind);
+        }
+
+        [Fact]
+        public void NodeCollectionKeepsItsNodesOnARefusedReplacement()
+        {
+            var memo = MakeMemo();
+            var other = MakeMemo();
+            var first = memo.Lines[0];
+
+            memo.Lines[0] = other.Lines[0];
+            Assert.Same(first, memo.Lines[0]);
+            Assert.Same(memo.Lines, first.Parent);
+            memo.Lines.Clear();
+            Assert.Empty(memo.Lines);
+            Assert.Null(first.Parent);
         }
 
         [Fact]
