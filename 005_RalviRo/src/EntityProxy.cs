@@ -112,12 +112,16 @@ namespace RalviRo
 			set
 			{
                 // Assigning an entity marks both this proxy and the whole set dirty, but only if
-                // the entity was accepted.
-                if (LoadEntity(value))
-				{
-					MarkupSet.IsDirty = true;
-					IsDirty = true;
-				}
+                // the entity was accepted. The lock lets a running preload finish first, so it
+                // cannot replace the assigned entity afterwards.
+                lock (m_lock)
+                {
+                    if (LoadEntity(value))
+                    {
+                        MarkupSet.IsDirty = true;
+                        IsDirty = true;
+                    }
+                }
 			}
 		}
         bool LoadEntity(Entity entity)
@@ -206,6 +210,8 @@ namespace RalviRo
 			{
 				MarkupSet.Package.DeletePart(Part.Uri);
 			}
+			// Save then creates a new part for a loaded entity.
+			Part = null;
 		}
 		public void Save()
 		{

@@ -139,8 +139,17 @@ namespace RalviRo
         public MarkupSet(Stream stream, FileMode mode)
         {
             Stream = stream;
-            // The package keeps the stream open for the life of the set; Close disposes both.
-            m_package = Package.Open(Stream, mode, FileAccess.ReadWrite);
+            // The package keeps the stream open for the life of the set; Close disposes both. A
+            // stream that holds no package is closed at once, as no set will own it.
+            try
+            {
+                m_package = Package.Open(Stream, mode, FileAccess.ReadWrite);
+            }
+            catch
+            {
+                stream.Close();
+                throw;
+            }
 
             MetadataSource = ElementSource.Setup<MarkupSetMetadata>(GetOrCreate(MetadataUri, "text/xml").GetStream());
             // Any metadata edit marks the whole set dirty.
@@ -234,11 +243,15 @@ namespace RalviRo
 
         private void PreloadThread()
         {
-            if (IsPreloading)
-                return;
-            // Reset before loading so Save, Close and SaveAs can wait for the load to stop.
-            m_wait.Reset();
-            IsPreloading = true;
+            // The lock lets only one of two threads started at once go on.
+            lock (m_wait)
+            {
+                if (IsPreloading)
+                    return;
+                // Reset before loading so Save, Close and SaveAs can wait for the load to stop.
+                m_wait.Reset();
+                IsPreloading = true;
+            }
 
             // Iterates a snapshot because the collection may change on another thread; entities
             // removed meanwhile are skipped.

@@ -85,9 +85,12 @@ namespace RalviRo
                     using (var stream = m_part.GetStream())
                     {
 						// The whole part is read into memory, so a part longer than int range
-						// cannot be loaded.
+						// cannot be loaded. A read may return fewer bytes than asked for, so
+						// reading goes on until the buffer is full.
 						m_data = new byte[(int)stream.Length];
-						stream.Read(m_data, 0, m_data.Length);
+						int read = 0, count;
+						while (read < m_data.Length && (count = stream.Read(m_data, read, m_data.Length - read)) > 0)
+							read += count;
                     }
 				}
 				return m_data;

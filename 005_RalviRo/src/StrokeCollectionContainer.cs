@@ -64,27 +64,21 @@ namespace RalviRo
 
         /// <summary>
         /// Moves the change handlers from the old collection and its strokes to the new ones, so a
-        /// replaced collection no longer marks this container dirty.
+        /// replaced collection no longer marks this container dirty. The strokes go through
+        /// Value_StrokesChanged as removed and added, so the cache follows the new collection and
+        /// its strokes get ids and timestamps.
         /// </summary>
         void StrokeCollectionContainer_ValueChanged(object sender, PropertyChangedEventArgs<StrokeCollection> e)
         {
             if (e.OldValue != null)
             {
                 e.OldValue.StrokesChanged -= new StrokeCollectionChangedEventHandler(Value_StrokesChanged);
-                foreach (Stroke s in e.OldValue)
-                {
-                    s.DrawingAttributesChanged -= new PropertyDataChangedEventHandler(Stroke_DrawingAttributesChanged);
-                    s.StylusPointsChanged -= new EventHandler(Stroke_StylusPointsChanged);
-                }
+                Value_StrokesChanged(e.OldValue, new StrokeCollectionChangedEventArgs(new StrokeCollection(), e.OldValue));
             }
             if (e.NewValue != null)
             {
                 e.NewValue.StrokesChanged += new StrokeCollectionChangedEventHandler(Value_StrokesChanged);
-                foreach (Stroke s in e.NewValue)
-                {
-                    s.DrawingAttributesChanged += new PropertyDataChangedEventHandler(Stroke_DrawingAttributesChanged);
-                    s.StylusPointsChanged += new EventHandler(Stroke_StylusPointsChanged);
-                }
+                Value_StrokesChanged(e.NewValue, new StrokeCollectionChangedEventArgs(e.NewValue, new StrokeCollection()));
             }
         }
 
@@ -166,13 +160,17 @@ namespace RalviRo
 
                 // Take care of unique id
                 string id = GetStrokeId(s);
-                // A missing or duplicate id gets a fresh random one, so the Add to the cache below
-                // does not meet an existing key.
+                // A missing or duplicate id gets a fresh random one that is not cached yet, so the
+                // Add to the cache below does not meet an existing key.
                 if (String.IsNullOrEmpty(id) || ContainsStroke(id))
                 {
                     if (s.ContainsPropertyData(StrokeId))
                         s.RemovePropertyData(StrokeId);
-                    id = Common.GenerateRandomHex(3);
+                    do
+                    {
+                        id = Common.GenerateRandomHex(3);
+                    }
+                    while (ContainsStroke(id));
                     // Stored as a char array because GetStrokeId reads it back that way.
                     s.AddPropertyData(StrokeId, id.ToCharArray());
                 }

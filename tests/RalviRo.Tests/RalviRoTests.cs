@@ -113,6 +113,14 @@ namespace RalviRo.Tests
             Assert.Equal("Notebook1", copy.GetEntityProxy(proxyId).Entity.Title);
             Assert.Equal(data, copy.GetResource(id));
             copy.Close();
+
+            // A file that holds no package is not opened, and is left free for a new set.
+            string brokenPath = Path.Combine(Path.GetDirectoryName(path), "broken.mset");
+            File.WriteAllText(brokenPath, "");
+            Assert.Null(MarkupSet.Open(brokenPath));
+            var created = MarkupSet.Open(brokenPath, true);
+            Assert.NotNull(created);
+            created.Close();
         }
 
         [Fact]
