@@ -102,6 +102,9 @@ namespace Solratra
             }
             catch (Exception)
             {
+                // A file that cannot be read or decoded closes the dialog unaccepted.
+                MessageBox.Show("Unable to read image!");
+                Close();
             }
             finally
             {
@@ -158,10 +161,10 @@ namespace Solratra
             rtb.Render(drawingVisual);
             rtb.Freeze();
 
-            // metadata
+            // metadata; only JPEG metadata suits the JPEG encoder
             BitmapMetadata metadata;
             var originalMetadata = m_originalFrame.Metadata as BitmapMetadata;
-            if (originalMetadata != null)
+            if (originalMetadata != null && originalMetadata.Format == "jpg")
                 metadata = originalMetadata.Clone();
             else
                 metadata = new BitmapMetadata("jpg");
