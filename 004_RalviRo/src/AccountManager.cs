@@ -291,11 +291,11 @@ namespace RalviRo
 	
 			// A successful code is trusted only once a session header exists and the state holds
 			// at least one account; otherwise the call reports Error and stays unauthenticated.
-			if (res == LoginResult.Successful && AccountManager.Instance.AuthenticationHeader != null)
+			if (res == LoginResult.Successful)
 			{
 				// State is loaded in the finally block of ProcessServiceMethod, so it is already
 				// current by the time this check runs.
-				if (AccountManager.Instance.State == null || AccountManager.Instance.AccountState == null)
+				if (AccountManager.Instance.AuthenticationHeader == null || AccountManager.Instance.State == null || AccountManager.Instance.AccountState == null)
 					return LoginResult.Error;
 
 				Instance.IsAuthenticated = true;
@@ -659,9 +659,8 @@ namespace RalviRo
 
 		public static void LoadProfile()
 		{
-			// The bytes only go into the buffer here; they are parsed on the next pass through
-			// ProcessServiceMethod's finally block.
-			Instance.m_profileBuffer = Instance.ProcessServiceMethod(Instance.LoadProfileCore);
+			// The bytes are parsed into Profile as soon as the call returns.
+			Instance.LoadProfile(Instance.ProcessServiceMethod(Instance.LoadProfileCore));
 		}
 
 		private byte[] LoadProfileCore()

@@ -198,7 +198,8 @@ namespace RalviRo
 			if (Solratra.Common.IsFlagSet(e.Effects, DragDropEffects.Copy))
 			{
 				EntityProxy proxy = e.Data.GetData(typeof(EntityProxy)) as EntityProxy;
-				if (proxy != null)
+				// Nothing is checked in while logged out, when there is no account state.
+				if (proxy != null && AccountManager.Instance.AccountState != null)
 				{
 					EntityState state = AccountManager.Instance.AccountState.GetEntityState(proxy.Id);
 					// Dropping an entity whose ID and revision are already stored does nothing.
@@ -267,7 +268,8 @@ namespace RalviRo
 		
 		private void listViewEntities_PreviewDragEnter(object sender, DragEventArgs e)
 		{
-			if (e.Data.GetDataPresent(typeof(EntityProxy)))
+			// While logged out there is no account state, and an entity is refused.
+			if (e.Data.GetDataPresent(typeof(EntityProxy)) && AccountManager.Instance.AccountState != null)
 			{
 				e.Effects = DragDropEffects.Copy;
 

@@ -1130,6 +1130,10 @@ namespace RalviRo
         /// </summary>
         private void App_Exit(object sender, ExitEventArgs e)
         {
+            // Set here too, for exits that do not go through ExitApp, so the logout below shows no
+            // balloon tip on the disposed icon.
+            IsExiting = true;
+
             if (Icon != null)
             {
                 Icon.Dispose();

@@ -874,7 +874,8 @@ namespace RalviRo
         {
             // Drops from another set arrive as Move in the drag-over effect, yet only Copy is
             // acted on here; whatever the effect flags hold decides whether anything is imported.
-            if (e.Effects.IsFlagSet(DragDropEffects.Copy))
+            // A window with no set open imports nothing.
+            if (this.MarkupSet != null && e.Effects.IsFlagSet(DragDropEffects.Copy))
             {
                 if (e.Data.GetDataPresent(typeof(EntityState)))
                 {
@@ -1031,7 +1032,12 @@ namespace RalviRo
 
         void listViewEntities_PreviewDragEnter(object sender, DragEventArgs e)
         {
-            if (e.Data.GetDataPresent(typeof(EntityState)))
+            // A window with no set open takes no drop.
+            if (this.MarkupSet == null)
+            {
+                e.Effects = DragDropEffects.None;
+            }
+            else if (e.Data.GetDataPresent(typeof(EntityState)))
             {
                 e.Effects = DragDropEffects.Copy;
                 var state = e.Data.GetData(typeof(EntityState)) as EntityState;
@@ -1085,7 +1091,7 @@ namespace RalviRo
         
         private void Paste_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = System.Windows.Clipboard.ContainsText();
+            e.CanExecute = (this.MarkupSet != null && System.Windows.Clipboard.ContainsText());
         }
 
         private void Paste_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -108,6 +108,9 @@ namespace RalviRo
 
 		void SerializeDone ()
 		{
+			// A dialog closed while the sizes were calculated uploads nothing.
+			if (!IsVisible)
+				return;
 			calculating.Visibility = System.Windows.Visibility.Hidden;
 			if (m_total > AccountManager.Instance.AccountState.LeftSpace) {
 				if (MessageBox.Show ("There is not enough space on your account! Continue anyway?",

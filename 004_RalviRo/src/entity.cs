@@ -10,6 +10,8 @@ using System.ServiceModel;
 using Microsoft.Win32;
 using Solratra;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace RalviRo
 {
@@ -290,7 +292,7 @@ namespace RalviRo
                 item=new CredentialCacheItem { Username=un };
                 CredentialCache.Add(item);
             }
-            // The password is stored as given, with no transformation.
+            // The password is stored as given; CredentialCacheItem protects it in the file.
             item.Password=password;
         }
         #endregion
@@ -431,13 +433,25 @@ namespace RalviRo
         }
 
         /// <summary>
-        /// Gets or sets the password.
+        /// Gets or sets the password. It is kept protected for the current Windows user, so the
+        /// settings file never holds it in plain text; text that cannot be unprotected, such as a
+        /// plain password from an older file, reads as none.
         /// </summary>
         /// <value>The password.</value>
         public string Password
         {
-            get { return m_password.Value; }
-            set { m_password.Value=value; }
+            get
+            {
+                try
+                {
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(m_password.Value), null, DataProtectionScope.CurrentUser));
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+            set { m_password.Value=value==null ? null : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)); }
         }
     }
 }

@@ -39,8 +39,8 @@ namespace RalviRo
             Language=System.Windows.Markup.XmlLanguage.GetLanguage(
                 System.Globalization.CultureInfo.CurrentCulture.Name);
             InitializeComponent();
-            // The entity must be set before the size lookup below, which reads Entity.TypeKey; a
-            // null entity throws there.
+            // The entity must be set before the size lookup below, which reads its type key; a null
+            // entity has none and gets the default size and icon.
             Entity=entity;
             Closing+=EntityWindow_Closing;
             Closed+=EntityWindow_Closed;
@@ -52,7 +52,8 @@ namespace RalviRo
                     CopyCommand,
                     Copy_Executed,
                     Copy_CanExecute));
-            var windowSize=App.CurrentApp.Settings.GetWinSize(Entity.TypeKey);
+            string typeKey=entity!=null ? entity.TypeKey : null;
+            var windowSize=App.CurrentApp.Settings.GetWinSize(typeKey);
             Rect bounds=App.GetWindowBounds(windowSize);
             // BeginInit and EndInit batch the position, size and icon changes into one update.
             BeginInit();
@@ -60,7 +61,7 @@ namespace RalviRo
             Top=bounds.Top;
             Width=bounds.Width;
             Height=bounds.Height;
-            Icon=App.CurrentApp.GetIconByType(Entity.TypeKey);
+            Icon=App.CurrentApp.GetIconByType(typeKey);
             EndInit();
         }
 
@@ -86,8 +87,8 @@ namespace RalviRo
         private void StoreBounds()
         {
             // Maximised, minimised or off-screen windows are skipped so their sizes are not saved
-            // as the normal size.
-            if (WindowState!=WindowState.Normal || Left < 0 || Top < 0)
+            // as the normal size, and so is a window without an entity.
+            if (Entity==null || WindowState!=WindowState.Normal || Left < 0 || Top < 0)
                 return;
             App.CurrentApp.Settings.SetWinSize(Entity.TypeKey, new Size(Width, Height));
         }
@@ -124,8 +125,7 @@ namespace RalviRo
         #region Save Command
         private void Save_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            // Entity is read without a null check, so this assumes an entity is set.
-            e.CanExecute=Entity.IsDirty;
+            e.CanExecute=Entity!=null && Entity.IsDirty;
         }
 
         private void Save_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -145,7 +145,7 @@ namespace RalviRo
         #region Revert Command
         private void Revert_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute=Entity.IsDirty;
+            e.CanExecute=Entity!=null && Entity.IsDirty;
         }
 
         private void Revert_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -53,6 +53,7 @@ namespace RalviRo.Tests
             settings.RecentFiles.Insert(0, "a.mset");
             settings.RecentFiles.RemoveByValue("b.mset");
             source.Close();
+            Assert.DoesNotContain("second", File.ReadAllText(path));
 
             var reopened = ElementSource.Setup<Settings>(path, true).Content;
             Assert.NotNull(reopened.FirstStarted);
