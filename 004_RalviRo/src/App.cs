@@ -503,8 +503,8 @@ namespace RalviRo
         /// </summary>
         public static Rect GetWindowBounds(Size size)
         {
-            var left = SystemParameters.WorkArea.Width / 2 - size.Width / 2;
-            var top = SystemParameters.WorkArea.Height / 2 - size.Height / 2;
+            var left = SystemParameters.WorkArea.Left + SystemParameters.WorkArea.Width / 2 - size.Width / 2;
+            var top = SystemParameters.WorkArea.Top + SystemParameters.WorkArea.Height / 2 - size.Height / 2;
 
             return new Rect(left, top, size.Width, size.Height);
         }
@@ -660,9 +660,11 @@ namespace RalviRo
         /// </summary>
         public Nullable<bool> ShowLoginDialog(bool canChangeUsername)
         {
+            // Only the call that opens the dialog clears it and enables the menu again.
+            bool opening = m_loginDialog == null;
             try
             {
-                if (m_loginDialog == null)
+                if (opening)
                 {
                     IsMenuEnabled = false;
                     m_loginDialog = new LoginDialog(canChangeUsername);
@@ -675,8 +677,11 @@ namespace RalviRo
             }
             finally
             {
-                IsMenuEnabled = true;
-                m_loginDialog = null;
+                if (opening)
+                {
+                    IsMenuEnabled = true;
+                    m_loginDialog = null;
+                }
             }
 
             return null;

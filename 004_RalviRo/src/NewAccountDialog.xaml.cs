@@ -35,7 +35,7 @@ namespace RalviRo
 				System.Net.Mail.MailAddress		_mail;
 				Solratra.Common.TryParseMailAddress( textBoxEmail.Text, out _mail );
 				// reject addresses of the service's own domain
-				if (_mail != null && _mail.Host == "service.example" )
+				if (_mail != null && string.Equals( _mail.Host, "service.example", StringComparison.OrdinalIgnoreCase ) )
 					 return null;
 				return _mail;
 			}

@@ -190,7 +190,7 @@ namespace RalviRo
         {
             // Extensions are compared in the "*.ext" form used by ImageFileTypes, the same list
             // that builds the dialog filter, for example "photo.JPG" becomes "*.jpg".
-            string fileExtFilter = "*" + SysIO.Path.GetExtension(filePath).ToLower();
+            string fileExtFilter = "*" + SysIO.Path.GetExtension(filePath).ToLowerInvariant();
 
             // Only image files are imported; any other extension returns null, as does a cancelled
             // dialog.
@@ -621,8 +621,11 @@ namespace RalviRo
 
                         var fileName = SysIO.Path.GetTempFileName();
                         bitmap.Save(fileName, System.Drawing.Imaging.ImageFormat.Png);
+                        bitmap.Dispose();
 
+                        // The preview file is needed only while it is imported.
                         var mediaRes = ImportImageResource(fileName);
+                        SysIO.File.Delete(fileName);
                         if (!String.IsNullOrEmpty(mediaRes))
                         {
                             var shockMedia = ImageMedia.CreateImageMedia<ShockwaveMedia>(rp, mediaRes);

@@ -145,7 +145,7 @@ namespace RalviRo
             }
             else
             {
-                panel3.Visibility = Visibility.Hidden;
+                panel3.Visibility = Visibility.Collapsed;
             }
             ResizePanels();
         }
@@ -271,7 +271,8 @@ namespace RalviRo
 
         private void splitter1_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
+            // Only a drag that started on this splitter, which captured the mouse, resizes.
+            if (splitter1.IsMouseCaptured && e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
             {
                 var p = e.GetPosition(dockPanel);
                 var v = p - m_mouseDownPoint;
@@ -319,7 +320,8 @@ namespace RalviRo
 
         private void splitter2_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
+            // Only a drag that started on this splitter, which captured the mouse, resizes.
+            if (splitter2.IsMouseCaptured && e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
             {
                 var p = e.GetPosition(dockPanel);
                 var v = p - m_mouseDownPoint;

@@ -20,12 +20,14 @@ namespace RalviRo
 
         /// <summary>
         /// An image with Aspect below 0.5 gets a vertical scroll bar instead of being shrunk to fit
-        /// the height.
+        /// the height; other media get the disabled bar back.
         /// </summary>
         void RenderableMediaViewer_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (Media is ImageMedia && (Media as ImageMedia).Aspect < 0.5)
                 uiScrollViewer.VerticalScrollBarVisibility = ScrollBarVisibility.Visible; 
+            else
+                uiScrollViewer.VerticalScrollBarVisibility = ScrollBarVisibility.Disabled;
         }
 
         void VisualMediaViewer_Loaded(object sender, RoutedEventArgs e)

@@ -47,14 +47,24 @@ namespace RalviRo
 
         void EntityProxyIcon_Loaded(object sender, RoutedEventArgs e)
         {
-            // Subscribing on load and unsubscribing on unload keeps the shared manager from
-            // holding unloaded icons.
+            // Subscribing on load and unsubscribing on unload keeps the shared manager and the
+            // proxy from holding unloaded icons. The proxy is let go first, so a subscription
+            // made when the data context was set is not doubled.
             AccountManager.Instance.StateChanged+=Instance_StateChanged;
+            EntityProxy proxy=DataContext as EntityProxy;
+            if (proxy!=null)
+            {
+                proxy.PropertyChanged-=proxy_PropertyChanged;
+                proxy.PropertyChanged+=proxy_PropertyChanged;
+            }
         }
 
         void EntityProxyIcon_Unloaded(object sender, RoutedEventArgs e)
         {
             AccountManager.Instance.StateChanged-=Instance_StateChanged;
+            EntityProxy proxy=DataContext as EntityProxy;
+            if (proxy!=null)
+                proxy.PropertyChanged-=proxy_PropertyChanged;
         }
 
         void Instance_StateChanged(object sender, EventArgs e)
