@@ -14,7 +14,7 @@ namespace Solratra
         /// 1024 * 1024 * 1024 still fits in int, so these constants compute without overflow; one
         /// more factor of 1024 would not.
         /// </summary>
-        public const long MEGABYTE_SIZE = 1024 * 1024 * 1;
+        public const long MEGABYTE_SIZE = 1024 * 1024;
         public const long GIGABYTE_SIZE = 1024 * 1024 * 1024;
 
         public static readonly DataWeight Kilobyte = new DataWeight(KILOBYTE_SIZE);
@@ -29,22 +29,22 @@ namespace Solratra
 
         public double Kilobytes
         {
-            get { return Bytes / 1024D; }
+            get { return Bytes / (double)KILOBYTE_SIZE; }
         }
 
         public double Megabytes
         {
-            get { return Bytes / 1048576D; }
+            get { return Bytes / (double)MEGABYTE_SIZE; }
         }
 
         public double Gigabytes
         {
-            get { return Bytes / 1073741824D; }
+            get { return Bytes / (double)GIGABYTE_SIZE; }
         }
 
         public string ToStringProperty
         {
-            get { return this.ToString(); }
+            get { return ToString(); }
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Solratra
             // Any object that is not a DataWeight, null included, compares as equal.
             if (obj is DataWeight)
             {
-                return this.CompareTo(obj as DataWeight);
+                return CompareTo((DataWeight)obj);
             }
             return 0;
         }
