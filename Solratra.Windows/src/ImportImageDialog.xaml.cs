@@ -49,8 +49,8 @@ namespace Solratra
         void ImportImageDialog_Loaded(object sender, RoutedEventArgs e)
         {
             var info = new FileInfo(m_filePath);
-            // 104857600 bytes is 100 MB; larger files are refused before any bytes are read.
-            if (info.Length > 104857600)
+            // Files over 100 MB are refused before any bytes are read.
+            if (info.Length > 100 * DataWeight.MEGABYTE_SIZE)
             {
                 MessageBox.Show("Image to large!");
                 Close();
@@ -215,7 +215,7 @@ namespace Solratra
 
         void checkBoxResize_Checked(object sender, RoutedEventArgs e)
         {
-            Button_Click(null, null);
+            ResizeIfReady();
 
             if (m_originalFormat != ImageFormats.Jpeg)
                 textBlockInfo.Text = "This image will be converted to JPEG-format!";
@@ -232,7 +232,7 @@ namespace Solratra
             textBlockInfo.Text = string.Empty;
         }
 
-        void Button_Click(object sender, RoutedEventArgs e)
+        void ResizeIfReady()
         {
             if (m_initializing)
                 return;
@@ -246,7 +246,7 @@ namespace Solratra
                 // The snapped value is written back when the mouse is released, so a drag ends on
                 // a 32-pixel boundary before the resize runs.
                 sliderResolution.Value = m_resolution;
-                Button_Click(null, null);
+                ResizeIfReady();
             }
         }
 
@@ -272,7 +272,7 @@ namespace Solratra
             if (Mouse.Captured is DependencyObject && CommonWpf.FindAncestor<Slider>(Mouse.Captured as DependencyObject) == sliderResolution)
                 return;
 
-            Button_Click(null, null);
+            ResizeIfReady();
         }
 
         void sliderQuality_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
@@ -282,7 +282,7 @@ namespace Solratra
             if (Mouse.Captured is DependencyObject && CommonWpf.FindAncestor<Slider>(Mouse.Captured as DependencyObject) == sliderQuality)
                 return;
 
-            Button_Click(null, null);
+            ResizeIfReady();
         }
     }
 }

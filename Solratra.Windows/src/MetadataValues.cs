@@ -1,5 +1,3 @@
-using System.Windows;
-
 namespace Solratra
 {
     /// <summary>
