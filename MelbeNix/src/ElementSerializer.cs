@@ -57,7 +57,7 @@ namespace MelbeNix
         }
         #endregion
 
-        #region Registro
+        #region Registration
 
         private void RegisterElementTypes(params Type[] elementTypes)
         {
@@ -482,10 +482,7 @@ namespace MelbeNix
         {
             try
             {
-                using (MemoryStream ms = new MemoryStream())
-                {
-                    return this.Deserialize(Encoding.UTF8.GetBytes(value));
-                }
+                return this.Deserialize(Encoding.UTF8.GetBytes(value));
             }
             catch
             {

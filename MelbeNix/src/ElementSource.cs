@@ -90,7 +90,7 @@ namespace MelbeNix
 			: base(stream)
 		{
 			AutoSave = false;
-			// Interval presumably in milliseconds; auto-save starts switched off.
+			// Two seconds between a change and its save; auto-save starts switched off.
 			AutoSaveInterval = 2000;
 			EncryptionKey = null;
 

@@ -125,8 +125,8 @@ namespace MelbeNix
 
 		public void EndInit()
 		{
-			// Passing true presumably ends the update with a dirty notification, so changes made
-			// during initialization are reported once.
+			// Passing true drops the dirty notification held back during initialization, so the
+			// values set there do not count as changes.
 			EndUpdate(true);
 		}
 

@@ -486,19 +486,19 @@ namespace MelbeNix
                 OnCollectionChanged(e);
         }
 
-        public override void EndUpdate(bool supressDirty)
+        public override void EndUpdate(bool suppressDirty)
         {
-            this.EndUpdate(supressDirty, false);
+            this.EndUpdate(suppressDirty, false);
         }
 
-        public void EndUpdate(bool supressDirty, bool supressCollectionReset)
+        public void EndUpdate(bool suppressDirty, bool suppressCollectionReset)
         {
-            base.EndUpdate(supressDirty);
+            base.EndUpdate(suppressDirty);
             if (!m_collectionHasChanged) return;
             m_collectionHasChanged = false;
             // AddRange and RemoveRange pass true here because they raise their own Add or Remove
             // notice afterwards.
-            if (!supressCollectionReset)
+            if (!suppressCollectionReset)
                 OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
