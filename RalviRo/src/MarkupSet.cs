@@ -172,12 +172,11 @@ namespace RalviRo
                     using (Stream partStream = part.GetStream())
                         length = partStream.Length;
 
-                    // Resources that are empty, 10485760 bytes (10 MB) or larger, or of an unknown
-                    // content type are skipped, so PurgeResources removes their parts on the next
-                    // save.
+                    // Resources that are empty, 10 MB or larger, or of an unknown content type
+                    // are skipped, so PurgeResources removes their parts on the next save.
                     if (ResourceProxy.IsValidContentType(part.ContentType)
                         && length > 0 
-                        && length < 10485760)
+                        && length < 10 * DataWeight.MEGABYTE_SIZE)
                         m_resources.Add(new ResourceProxy(this, part));
                 }
             }
