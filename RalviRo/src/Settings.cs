@@ -47,10 +47,10 @@ namespace RalviRo
         private readonly DoubleContainer
             m_defaultImageQuality = new DoubleContainer(0.01, 1.0, false, 0.8);
         /// <summary>
-        /// The threshold defaults to 200 KB: 200 * 1024 = 204800.
+        /// The threshold defaults to 200 KB.
         /// </summary>
         private readonly DataWeightContainer
-            m_imageResizeThreshold = new DataWeightContainer((DataWeight)(200L*1024));
+            m_imageResizeThreshold = new DataWeightContainer(200 * DataWeight.Kilobyte);
 
         private readonly BooleanContainer
             m_showWindowAtStartup = new BooleanContainer(true);
