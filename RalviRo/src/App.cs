@@ -208,7 +208,7 @@ namespace RalviRo
         /// dialog. The finally re-enables it even if the dialog throws. filePath stays null unless
         /// the result is OK.
         /// </summary>
-        public DialogResult ShowOpenDialog(string initalDir, out string filePath)
+        public DialogResult ShowOpenDialog(string initialDir, out string filePath)
         {
             filePath = null;
 
@@ -218,9 +218,9 @@ namespace RalviRo
 
                 using (var dialog = new System.Windows.Forms.OpenFileDialog())
                 {
-                    // An empty or null initalDir falls back to the last used directory.
+                    // An empty or null initialDir falls back to the last used directory.
                     // LoadSettings makes sure that directory exists.
-                    dialog.InitialDirectory = (string.IsNullOrEmpty(initalDir)) ? Settings.LastDir : initalDir;
+                    dialog.InitialDirectory = (string.IsNullOrEmpty(initialDir)) ? Settings.LastDir : initialDir;
                     dialog.Filter = "MarkupSet File|*.mset";
                     dialog.Title = "Open MarkupSet...";
 
@@ -246,10 +246,10 @@ namespace RalviRo
             ShowOpenEntityDialog(null);
         }
 
-        public void ShowOpenEntityDialog(string initalDir)
+        public void ShowOpenEntityDialog(string initialDir)
         {
             string filePath;
-            if (ShowOpenDialog(initalDir, out filePath) == DialogResult.OK)
+            if (ShowOpenDialog(initialDir, out filePath) == DialogResult.OK)
             {
                 OpenAndShow(filePath);
             }
