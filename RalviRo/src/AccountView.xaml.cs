@@ -135,8 +135,8 @@ namespace RalviRo
 				double percentage = AccountManager.Instance.AccountState.UsedPercentage;
 				// Star widths split the bar by ratio, e.g. 0.25 used gives 0.75 to the green part
 				// and 0.25 to the grey part.
-				this.col1.Width = new GridLength(1 - percentage, GridUnitType.Star);
-				this.col2.Width = new GridLength(percentage, GridUnitType.Star);
+				this.columnFree.Width = new GridLength(1 - percentage, GridUnitType.Star);
+				this.columnUsed.Width = new GridLength(percentage, GridUnitType.Star);
 				// Both blocks show the same text; ClipToBounds lets it appear over whichever part
 				// is wider.
 				this.textBlockSpaceLeft2.Text = this.textBlockSpaceLeft.Text = AccountManager.Instance.AccountState.LeftSpaceToString;
@@ -146,8 +146,8 @@ namespace RalviRo
 			}
 			else
 			{
-				this.col1.Width = new GridLength(0, GridUnitType.Star);
-				this.col2.Width = new GridLength(1, GridUnitType.Star);
+				this.columnFree.Width = new GridLength(0, GridUnitType.Star);
+				this.columnUsed.Width = new GridLength(1, GridUnitType.Star);
 				this.textBlockSpaceLeft2.Text = this.textBlockSpaceLeft.Text = null;
 				this.listViewEntities.ItemsSource = null;
 			}

@@ -40,7 +40,7 @@ namespace RalviRo
 				// With a single item both bars would show the same value, so only the per-item bar
 				// is shown and made taller.
 				this.progressBarTotal.Visibility = Visibility.Collapsed;  
-				this.progressBar2.Height = 22;  
+				this.progressBarItem.Height = 22;  
 			}  
 
 			// Download starts on Loaded so the window is visible before the worker reports
@@ -233,7 +233,7 @@ namespace RalviRo
 
 			m_downloaded += size;
 			this.progressBarTotal.Value = (double)m_downloaded / (double)m_totalToDownload * 100;
-			this.progressBar2.Value = percentage * 100;
+			this.progressBarItem.Value = percentage * 100;
 			this.textBlockInfo.Text = String.Format("Downloaded: {0} ({1:p1})", (DataWeight)m_downloaded, (double)m_downloaded / (double)m_totalToDownload);
 
 			// At exactly 100% nothing remains to cancel; floating rounding can keep the value just

@@ -37,13 +37,13 @@ namespace RalviRo
 
         void inkCanvas_MouseMove(object sender, MouseEventArgs e)
         {
-            Point p = e.GetPosition(grid1);
+            Point p = e.GetPosition(gridRoot);
 
             if (buttonCrop.IsChecked == true && image != null)
             {
                 if (m_mouseDown)
                 {
-                    Point imagePoint = grid1.TranslatePoint(p, image);
+                    Point imagePoint = gridRoot.TranslatePoint(p, image);
                     double left = m_crop.Left;
                     double top = m_crop.Top;
                     double width = m_crop.Width;
@@ -144,13 +144,13 @@ namespace RalviRo
 
         void inkCanvas_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            m_point = e.GetPosition(grid1);
+            m_point = e.GetPosition(gridRoot);
 
             if (buttonCrop.IsChecked == true)
             {
                 if (e.ChangedButton == MouseButton.Left)
                 {
-                    Point imagePoint = grid1.TranslatePoint(m_point, image);
+                    Point imagePoint = gridRoot.TranslatePoint(m_point, image);
                     m_crop = new Rect((int)imagePoint.X, (int)imagePoint.Y, 0, 0);
 
                     // Capturing the mouse keeps move and up events coming while the cursor leaves
@@ -268,14 +268,14 @@ namespace RalviRo
             {
                 // For image media the ink canvas moves into the Viewbox grid so it scales with the
                 // image and shares its pixel coordinates.
-                grid1.Children.Remove(inkCanvas);
-                grid2.Children.Add(inkCanvas);
+                gridRoot.Children.Remove(inkCanvas);
+                gridImage.Children.Add(inkCanvas);
                 inkCanvas.Width = image.Width;
                 inkCanvas.Height = image.Height;
                 this.image.Width = image.Width;
                 this.image.Height = image.Height;
-                image2.Width = image.Width;
-                image2.Height = image.Height;
+                imageCropped.Width = image.Width;
+                imageCropped.Height = image.Height;
                 (Resources["crop"] as RectangleGeometry).Rect = image.CropRect;
                 buttonCrop.Visibility = System.Windows.Visibility.Visible;
 

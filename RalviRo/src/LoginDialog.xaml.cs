@@ -72,11 +72,11 @@ namespace RalviRo {
             // then the login button when a cached hash exists.
             if (!string.IsNullOrEmpty(App.CurrentApp.Settings.LastUsername)) {
                 this.textBoxUsername.Text = App.CurrentApp.Settings.LastUsername;
-                this.passwordBox1.Focus();
+                this.passwordBoxPassword.Focus();
             }
 
             if (!string.IsNullOrEmpty(App.CurrentApp.Settings.GetCachedPassword(this.textBoxUsername.Text))) {
-                this.passwordBox1.Password = "password";
+                this.passwordBoxPassword.Password = "password";
                 this.buttonLogin.Focus();
             }
 
@@ -88,11 +88,11 @@ namespace RalviRo {
         private void textBoxUsername_TextChanged(object sender, TextChangedEventArgs e) {
             // Any username edit clears the password box, so a cached-hash placeholder never
             // carries over to another account.
-            this.passwordBox1.Clear();
+            this.passwordBoxPassword.Clear();
             UpdateLoginButton();
         }
 
-        private void passwordBox1_PasswordChanged(object sender, RoutedEventArgs e) {
+        private void passwordBoxPassword_PasswordChanged(object sender, RoutedEventArgs e) {
             UpdateLoginButton();
         }
 
@@ -123,8 +123,8 @@ namespace RalviRo {
                     this.textBoxUsername.Text = dlg.Username;
                 }
 
-                this.passwordBox1.Clear();
-                this.passwordBox1.Focus();
+                this.passwordBoxPassword.Clear();
+                this.passwordBoxPassword.Focus();
             }
         }
 
@@ -135,7 +135,7 @@ namespace RalviRo {
         void UpdateLoginButton() {
             // The button stays disabled until the first ping has produced a state. The literal
             // placeholders pass even when the validators would reject them.
-            this.buttonLogin.IsEnabled = (AccountManager.Instance.HasState && AccountManager.Instance.State.IsLoginEnabled && (AccountManager.Instance.State.IsValidUsername(this.textBoxUsername.Text) || this.textBoxUsername.Text == "username") && (AccountManager.Instance.State.IsValidPassword(this.passwordBox1.Password) || this.passwordBox1.Password == "password"));
+            this.buttonLogin.IsEnabled = (AccountManager.Instance.HasState && AccountManager.Instance.State.IsLoginEnabled && (AccountManager.Instance.State.IsValidUsername(this.textBoxUsername.Text) || this.textBoxUsername.Text == "username") && (AccountManager.Instance.State.IsValidPassword(this.passwordBoxPassword.Password) || this.passwordBoxPassword.Password == "password"));
         }
 
         void Login() {
@@ -147,17 +147,17 @@ namespace RalviRo {
             // The literal "password" in the box stands for a cached hash: it is placed there on
             // load or when the username field loses focus, and it is used only when a cached entry
             // exists for the stripped username.
-            if (this.passwordBox1.Password == "password" && !String.IsNullOrEmpty(cachedPassword)) {
+            if (this.passwordBoxPassword.Password == "password" && !String.IsNullOrEmpty(cachedPassword)) {
                 hash = cachedPassword;
             }
             else if (this.textBoxUsername.Text == "username") {
-                hash = this.passwordBox1.Password;
+                hash = this.passwordBoxPassword.Password;
             }
             else {
                 // A freshly typed password is hashed with the stripped username, so the same
                 // password gives different hashes for different accounts. Only this branch may be
                 // remembered.
-                hash = Common.GenerateHash(this.passwordBox1.Password, username);
+                hash = Common.GenerateHash(this.passwordBoxPassword.Password, username);
                 rememberPassword = true;
             }
 
@@ -206,26 +206,26 @@ namespace RalviRo {
 
             // The box is cleared after every outcome, including success, so no typed password
             // stays in the control.
-            this.passwordBox1.Clear();
-            this.passwordBox1.Focus();
+            this.passwordBoxPassword.Clear();
+            this.passwordBoxPassword.Focus();
         }
 
         void OnClear(object sender, RoutedEventArgs e) {
             // Only Yes clears the cache. No and Cancel leave it unchanged.
             if (MessageBox.Show(this, "Remove all stored melbenix-passwords on this windows-account?", "Clearing password memory", MessageBoxButton.YesNoCancel, MessageBoxImage.Question) == MessageBoxResult.Yes) {
-                this.passwordBox1.Clear();
+                this.passwordBoxPassword.Clear();
                 App.CurrentApp.Settings.CredentialCache.Clear();
             }
         }
 
-        private void passwordBox1_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) {
-            this.passwordBox1.SelectAll();
+        private void passwordBoxPassword_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) {
+            this.passwordBoxPassword.SelectAll();
         }
 
         private void textBoxUsername_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) {
             var password = App.CurrentApp.Settings.GetCachedPassword(this.textBoxUsername.Text);
             if (!string.IsNullOrEmpty(password)) {
-                this.passwordBox1.Password = "password";
+                this.passwordBoxPassword.Password = "password";
             }
         }
     }

@@ -75,7 +75,7 @@ namespace RalviRo
             // leaves the scroll position unchanged.
             try
             {
-                textBox2.ScrollToHome();
+                textBoxText.ScrollToHome();
             }
             catch { }
 

@@ -29,8 +29,8 @@ namespace RalviRo
             // en-US default.
             Language = System.Windows.Markup.XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.Name);
             InitializeComponent();
-            listBox1.CommandBindings.Add(new System.Windows.Input.CommandBinding(System.Windows.Input.ApplicationCommands.Find, Find_Executed, Find_CanExecute));
-            listBox1.CommandBindings.Add(new System.Windows.Input.CommandBinding(DeselectCommand, DeselectCommand_Executed, DeselectCommand_CanExecute));
+            listViewNotes.CommandBindings.Add(new System.Windows.Input.CommandBinding(System.Windows.Input.ApplicationCommands.Find, Find_Executed, Find_CanExecute));
+            listViewNotes.CommandBindings.Add(new System.Windows.Input.CommandBinding(DeselectCommand, DeselectCommand_Executed, DeselectCommand_CanExecute));
             DataContextChanged += new DependencyPropertyChangedEventHandler(NotebookWindow_DataContextChanged);
         }
 
@@ -51,11 +51,11 @@ namespace RalviRo
         }
         void DeselectCommand_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = !(listBox1.SelectedItem == null);
+            e.CanExecute = !(listViewNotes.SelectedItem == null);
         }
         void DeselectCommand_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
-            listBox1.SelectedIndex = -1;
+            listViewNotes.SelectedIndex = -1;
         }
         
         /// <summary>
@@ -71,14 +71,14 @@ namespace RalviRo
             if (Notebook != null)
             {
                 Notebook.StatisticsHasChanged += new EventHandler(NotebookControl_StatisticsHasChanged);
-                listBox1.List = Notebook.Notes;
+                listViewNotes.List = Notebook.Notes;
                 // The note editor follows the list selection through a binding instead of code.
-                panel3.SetBinding(DockPanel.DataContextProperty, new System.Windows.Data.Binding("SelectedItem") { Source = listBox1 });
+                noteControl.SetBinding(DockPanel.DataContextProperty, new System.Windows.Data.Binding("SelectedItem") { Source = listViewNotes });
             }
             else
             {
-                listBox1.List = null;
-                System.Windows.Data.BindingOperations.ClearBinding(panel3, DockPanel.DataContextProperty);
+                listViewNotes.List = null;
+                System.Windows.Data.BindingOperations.ClearBinding(noteControl, DockPanel.DataContextProperty);
             }
         }
         void NotebookControl_StatisticsHasChanged(object sender, EventArgs e)
@@ -97,7 +97,7 @@ namespace RalviRo
             private set { DataContext = value; }
         }
 
-        private void button1_Click(object sender, RoutedEventArgs e)
+        private void buttonNewNote_Click(object sender, RoutedEventArgs e)
         {
             AddNewNote();
         }
@@ -114,21 +114,21 @@ namespace RalviRo
             note.Title = "New Note " + (Notebook.Notes.Count + 1);
             note.EndInit();
             Notebook.Notes.Add(note);
-            listBox1.SelectedItem = note;
-            listBox1.ScrollIntoView(note);
-            panel3.SelectTitle();
+            listViewNotes.SelectedItem = note;
+            listViewNotes.ScrollIntoView(note);
+            noteControl.SelectTitle();
         }
 
         public Note CurrentNote
         {
-            get { return panel3.Note; }
+            get { return noteControl.Note; }
             set
             {
-                panel3.Note = value;
+                noteControl.Note = value;
             }
         }
 
-        private void listBox1_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void listViewNotes_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             UpdatePanel3Visibility();
         }
@@ -138,24 +138,24 @@ namespace RalviRo
         /// </summary>
         void UpdatePanel3Visibility()
         {
-            if (listBox1 != null && listBox1.SelectedItemsCount == 1 &&
+            if (listViewNotes != null && listViewNotes.SelectedItemsCount == 1 &&
                 splitterButton2.IsChecked.GetValueOrDefault())
             {
-                panel3.Visibility = Visibility.Visible;
+                noteControl.Visibility = Visibility.Visible;
             }
             else
             {
-                panel3.Visibility = Visibility.Collapsed;
+                noteControl.Visibility = Visibility.Collapsed;
             }
             ResizePanels();
         }
-        private void listBox1_Activate(Entity entity)
+        private void listViewNotes_Activate(Entity entity)
         {
             splitterButton2.IsChecked = true;
         }
         private void textBoxFindValue_TextChanged(object sender, TextChangedEventArgs e)
         {
-            listBox1.SetFilter(Filter);
+            listViewNotes.SetFilter(Filter);
         }
         /// <summary>
         /// Matching is case-insensitive against the title, the text and each prop as "key=value";
@@ -189,8 +189,8 @@ namespace RalviRo
         {
             panelFind.Visibility = Visibility.Hidden;
             textBoxFindValue.Text = "";
-            listBox1.Focus();
-            listBox1.ScrollIntoView(listBox1.SelectedItem);
+            listViewNotes.Focus();
+            listViewNotes.ScrollIntoView(listViewNotes.SelectedItem);
         }
 
         private void OnRemoveNoteProp(object sender, RoutedEventArgs e)
@@ -261,7 +261,7 @@ namespace RalviRo
                 else
                 {
                     m_mouseDownPoint = e.GetPosition(dockPanel);
-                    m_mouseDownHeight = panel1.ActualHeight;
+                    m_mouseDownHeight = panelTabs.ActualHeight;
                     Cursor = System.Windows.Input.Cursors.SizeNS;
                     // Capture keeps move events coming when the pointer leaves the thin splitter.
                     splitter1.CaptureMouse();
@@ -281,15 +281,15 @@ namespace RalviRo
                 // 30 is the height of the two splitter bars. At least 50 is left for the list:
                 // with a 500 total, 100 for the editor and a drag to 350, rem is 20, so the height
                 // becomes 320.
-                var rem = dockPanel.ActualHeight - 30 - h - panel3.ActualHeight;
+                var rem = dockPanel.ActualHeight - 30 - h - noteControl.ActualHeight;
                 if (rem < 50)
                 {
                     h -= (50 - rem);
                 }
 
-                if (panel1.Visibility == Visibility.Visible)
+                if (panelTabs.Visibility == Visibility.Visible)
                 {
-                    panel1.Height = h > 0 ? h : 0;
+                    panelTabs.Height = h > 0 ? h : 0;
                 }
             }
         }
@@ -311,7 +311,7 @@ namespace RalviRo
                 else
                 {
                     m_mouseDownPoint = e.GetPosition(dockPanel);
-                    m_mouseDownHeight = panel3.ActualHeight;
+                    m_mouseDownHeight = noteControl.ActualHeight;
                     Cursor = System.Windows.Input.Cursors.SizeNS;
                     splitter2.CaptureMouse();
                 }
@@ -328,14 +328,14 @@ namespace RalviRo
                 // Dragging up grows the bottom panel, so the offset is subtracted.
                 var h = m_mouseDownHeight - v.Y;
 
-                var rem = dockPanel.ActualHeight - 30 - h - panel1.ActualHeight;
+                var rem = dockPanel.ActualHeight - 30 - h - panelTabs.ActualHeight;
                 if (rem < 50)
                 {
                     h -= (50 - rem);
                 }
-                if (panel3.Visibility == Visibility.Visible)
+                if (noteControl.Visibility == Visibility.Visible)
                 {
-                    panel3.Height = h > 0 ? h : 0;
+                    noteControl.Height = h > 0 ? h : 0;
                 }
             }
         }
@@ -362,20 +362,20 @@ namespace RalviRo
             {
                 var sh = (dockPanel.ActualHeight - 30) / 2;
                 var th = (dockPanel.ActualHeight - 30) / 3;
-                if (panel1.IsVisible)
+                if (panelTabs.IsVisible)
                 {
-                    panel1.Height = panel3.IsVisible ? th : sh;
+                    panelTabs.Height = noteControl.IsVisible ? th : sh;
                 }
-                if (panel3.IsVisible)
+                if (noteControl.IsVisible)
                 {
-                    panel3.Height = panel1.IsVisible ? th : sh;
+                    noteControl.Height = panelTabs.IsVisible ? th : sh;
                 }
             }
         }
 
         private void splitterButton1_IsCheckedChanged(object sender, RoutedEventArgs e)
         {
-            panel1.Visibility = splitterButton1.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
+            panelTabs.Visibility = splitterButton1.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
             ResizePanels();
         }
 

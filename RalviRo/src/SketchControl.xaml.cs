@@ -25,11 +25,11 @@ namespace RalviRo
       if (e.ChangedButton == MouseButton.Left) {
         if (e.ClickCount == 2) {
           // A double-click flips the button, and its Checked/Unchecked handler collapses or shows
-          // panel1.
+          // panelTabs.
           splitterButton1.IsChecked = !splitterButton1.IsChecked;
         } else {
           m_mouseDownPoint = e.GetPosition(dockPanel);
-          m_mouseDownHeight = panel1.ActualHeight;
+          m_mouseDownHeight = panelTabs.ActualHeight;
           Cursor = Cursors.SizeNS;
           // Capturing keeps MouseMove arriving while the pointer leaves the thin bar mid-drag.
           splitter1.CaptureMouse();
@@ -50,8 +50,8 @@ namespace RalviRo
           newHeight -= minOther - other;
         }
         // Drags while collapsed leave the stored height untouched.
-        if (panel1.Visibility == Visibility.Visible) {
-          panel1.Height = newHeight > 0 ? newHeight : 0;
+        if (panelTabs.Visibility == Visibility.Visible) {
+          panelTabs.Height = newHeight > 0 ? newHeight : 0;
         }
       }
     }
@@ -61,14 +61,14 @@ namespace RalviRo
     }
 
     private void splitterButton1_IsCheckedChanged(object sender, RoutedEventArgs e) {
-      panel1.Visibility = splitterButton1.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
+      panelTabs.Visibility = splitterButton1.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
     }
 
     private void dockPanel_SizeChanged(object sender, SizeChangedEventArgs e) {
       // 30 is the splitter bar height; e.g. 330 tall gives (330 - 30) / 3 = 100.
       var newHeight = (dockPanel.ActualHeight - 30) / 3; // three splits
       if (newHeight > 0) {
-        panel1.Height = newHeight;
+        panelTabs.Height = newHeight;
       }
     }
 

@@ -66,7 +66,7 @@ namespace RalviRo
 			// Count() enumerates the sequence, and Serialize enumerates it again later.
 			if (m_items.Count () == 1) {
 				progressBarTotal.Visibility = System.Windows.Visibility.Collapsed;
-				progressBar2.Height = 22;
+				progressBarItem.Height = 22;
 			}
 			Loaded += UploadDialog_Loaded;
 			Closing += this.UploadDialog_Closing;
@@ -259,7 +259,7 @@ namespace RalviRo
 			// m_totalToUpload is nonzero here because chunks exist only for items with compressed
 			// data. For example, 512 of 2048 bytes gives 25.
 			progressBarTotal.Value = (double)m_uploaded / (double)m_totalToUpload * 100.0;
-			progressBar2.Value = percentage * 100.0;
+			progressBarItem.Value = percentage * 100.0;
 			textBlockInfo.Text = string.Format ("Uploaded: {0} ({1:p1})", (DataWeight)m_uploaded, (double)m_uploaded / (double)m_totalToUpload);
 
 			// If total progress is 100%, disable cancel button

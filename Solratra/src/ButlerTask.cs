@@ -24,7 +24,7 @@ namespace Solratra
         /// <summary>
         /// Called for firing back result and to "complete" a task since tasks are void methods.
         /// 
-        /// The method corresponding to this event handler will be called on the main thread, so it's possible for controls to be accesssed.
+        /// The method corresponding to this event handler will be called on the main thread, so it's possible for controls to be accessed.
         /// </summary>
         public Action<TaskResult> WorkCompletedEventHandler { get; private set; }
 
