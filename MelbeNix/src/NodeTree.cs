@@ -114,9 +114,9 @@ namespace MelbeNix
 
 				OnPropertyChanged(name);
 
-				foreach (var s2 in extraTriggers)
+				foreach (var trigger in extraTriggers)
 				{
-					OnPropertyChanged(s2);
+					OnPropertyChanged(trigger);
 				}
 			};
 			EndUpdate(true);
