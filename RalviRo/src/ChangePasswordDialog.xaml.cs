@@ -23,9 +23,9 @@ namespace RalviRo
             buttonChange.IsEnabled = false;
             // Both passwords are hashed with the stripped username, the same form that Validate
             // compares against the stored passcode.
-            string hash1 = Common.GenerateHash(textBoxCurrentPassword.Password, AccountManager.Instance.AccountState.StrippedUsername);
-            string hash2 = Common.GenerateHash(textBoxNewPassword.Password, AccountManager.Instance.AccountState.StrippedUsername);
-            if (AccountManager.ChangePasscode(hash1, hash2))
+            string currentHash = Common.GenerateHash(textBoxCurrentPassword.Password, AccountManager.Instance.AccountState.StrippedUsername);
+            string newHash = Common.GenerateHash(textBoxNewPassword.Password, AccountManager.Instance.AccountState.StrippedUsername);
+            if (AccountManager.ChangePasscode(currentHash, newHash))
             {
                 MessageBox.Show(this, "Password changed successfuly!");
                 DialogResult = true;
@@ -52,8 +52,8 @@ namespace RalviRo
             // An empty current password leaves everything disabled without a message.
             if (!string.IsNullOrEmpty(textBoxCurrentPassword.Password))
             {
-                string hash1 = Common.GenerateHash(textBoxCurrentPassword.Password, AccountManager.Instance.AccountState.StrippedUsername);
-                if (string.Equals(hash1, AccountManager.Instance.AccountState.Passcode))
+                string currentHash = Common.GenerateHash(textBoxCurrentPassword.Password, AccountManager.Instance.AccountState.StrippedUsername);
+                if (string.Equals(currentHash, AccountManager.Instance.AccountState.Passcode))
                 {
                     textBoxNewPassword.IsEnabled = true;
                     if (!string.IsNullOrEmpty(textBoxNewPassword.Password))

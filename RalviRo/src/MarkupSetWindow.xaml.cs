@@ -1013,13 +1013,13 @@ namespace RalviRo
                     {
                         // Both indexes come from the set's own collection, so the move works on
                         // entity order rather than on visual positions in the list.
-                        var index0 = this.MarkupSet.Entities.IndexOf(m_draggingItem.DataContext as EntityProxy);
-                        var index1 = this.MarkupSet.Entities.IndexOf(lvi.DataContext as EntityProxy);
+                        var oldIndex = this.MarkupSet.Entities.IndexOf(m_draggingItem.DataContext as EntityProxy);
+                        var newIndex = this.MarkupSet.Entities.IndexOf(lvi.DataContext as EntityProxy);
                         // Reorders live while the cursor moves, once per drag-over event whose row
                         // differs from the dragged one; nothing waits for the drop. Only same-set
                         // drags with Shift held reorder; other drags fall through to the Move
                         // effect.
-                        this.MarkupSet.Entities.Move(index0, index1);
+                        this.MarkupSet.Entities.Move(oldIndex, newIndex);
                     }
                 }
             }
