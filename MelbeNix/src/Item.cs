@@ -110,7 +110,7 @@ namespace MelbeNix
 
 		#endregion
 
-		#region Publics
+		#region Display name and initialization
 
 		public virtual string DisplayName
 		{
@@ -132,7 +132,7 @@ namespace MelbeNix
 
 		#endregion
 
-		#region Main
+		#region Dirt and display name changes
 
 		/// <summary>
 		/// Occurs when the display name has changed.

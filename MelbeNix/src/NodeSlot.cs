@@ -42,7 +42,7 @@ namespace MelbeNix
 
         #endregion
 
-        #region
+        #region INodeSlot Members
 
         public Type GetNodeType()
         {
