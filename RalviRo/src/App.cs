@@ -416,7 +416,7 @@ namespace RalviRo
         }
         #endregion
 
-        #region WisomAgent
+        #region WaitDialog
         public WaitDialog WaitDialog;
 
         /// <summary>
