@@ -479,7 +479,7 @@ namespace RalviRo
             }
         }
 
-        void Rectangle_MouseDown(object sender, MouseButtonEventArgs e)
+        void gridImage_MouseDown(object sender, MouseButtonEventArgs e)
         {
             if (buttonCrop.IsChecked == true && e.ChangedButton == MouseButton.Left)
             {

@@ -16,7 +16,7 @@ namespace RalviRo {
             this.DataContext = media;
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e) {
+        private void OnOK(object sender, RoutedEventArgs e) {
             DialogResult = true;
         }
     }

@@ -240,7 +240,7 @@ namespace RalviRo
             ResetAddColumnPanel();
         }
 
-        private void buttonRemoveProp_Click(object sender, RoutedEventArgs e)
+        private void OnRemoveProp(object sender, RoutedEventArgs e)
         {
             var obj = (sender as MenuItem).DataContext as ContainerBase;
 
@@ -572,13 +572,13 @@ namespace RalviRo
             UpdateMediaView();
         }
 
-        void UniformGrid_MouseEnter(object sender, MouseEventArgs e)
+        void gridButtons_MouseEnter(object sender, MouseEventArgs e)
         {
             var animation = new System.Windows.Media.Animation.DoubleAnimation(1, new Duration(TimeSpan.FromSeconds(0.1)));
             gridButtons.BeginAnimation(ContentControl.OpacityProperty, animation);
         }
 
-        void UniformGrid_MouseLeave(object sender, MouseEventArgs e)
+        void gridButtons_MouseLeave(object sender, MouseEventArgs e)
         {
             var animation = new System.Windows.Media.Animation.DoubleAnimation(0.5, new Duration(TimeSpan.FromSeconds(0.1)));
             gridButtons.BeginAnimation(ContentControl.OpacityProperty, animation);
